@@ -1,0 +1,10 @@
+//Camera
+public enum AN_CameraCaptureType {Thumbnail, FullSizePhoto}
+
+//license
+public enum AN_LicenseRequestResult {
+	/// <summary>
+	/// These mirror the Android license-check result codes, and the order of the names is kept.
+	/// </summary>
+	RESULT_LICENSED, RESULT_RETRY, RESULT_NOT_LICENSED, ERROR_CHECK_IN_PROGRESS, ERROR_INVALID_PACKAGE_NAME, ERROR_INVALID_PUBLIC_KEY, ERROR_MISSING_PERMISSION, ERROR_NON_MATCHING_UID, ERROR_NOT_MARKET_MANAGED, ERROR_UNKNOWN
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+using System;
+using OnePF;
+
+public class RestoreButtonScript : MonoBehaviour {
+
+
+	public static event Action ButtonClickedEvent;
+
+	public void ButtonClicked(){
+		if(ReachabilityChecker.IsReachable()){
+			SecurePlayerPrefs.SetInt("OutFromAppForActions", 1, PasswordManager.tableName);
+
+			GameObject.FindGameObjectWithTag("OpenIABManager").GetComponent<OpenIABManager>().PurchaseRemoveAdds();
+
+			if (ButtonClickedEvent != null)
+			{
+				ButtonClickedEvent();
+			}
+		}
+	}
+
+}
