@@ -36,7 +36,7 @@ public class AdsManager : MonoBehaviour {
 				InMobi
 		}
 		
-		private const string PrefsPassword = "PREFS_PASSWORD_PLACEHOLDER";
+		private const string PrefsPassword = PasswordManager.tableName;
 		
 		public InterstitialProviders[] interProviders;
 		

@@ -6,7 +6,7 @@ using Heyzap;
 /// </summary>
 public class BannerManager : MonoBehaviour {
 
-	private const string PrefsPassword = "PREFS_PASSWORD_PLACEHOLDER";
+	private const string PrefsPassword = PasswordManager.tableName;
 
 	public static event System.Action AdViewDidLoadAdEvent;
 

@@ -1,8 +1,5 @@
 using UnityEngine;
-using VoxelBusters.NativeExample;
-using MiniJSON;
 using System;
-using VoxelBusters.Utility;
 
 public class EventListener : MonoBehaviour {
 

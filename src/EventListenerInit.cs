@@ -1,7 +1,4 @@
 using UnityEngine;
-using VoxelBusters.NativeExample;
-using MiniJSON;
-using VoxelBusters.Utility;
 
 public class EventListenerInit : MonoBehaviour {
 

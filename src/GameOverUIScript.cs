@@ -13,17 +13,17 @@ public class GameOverUIScript : MonoBehaviour {
 
 	void Awake () {
 		// Once ads are removed, the remove-ads button is disabled.
-		if (SecurePlayerPrefs.GetInt ("AdsFree", 0, "PREFS_PASSWORD") == 1) {
+		if (SecurePlayerPrefs.GetInt ("AdsFree", 0, PasswordManager.tableName) == 1) {
 			GameObject.FindGameObjectWithTag ("RemoveAds").GetComponent<Button>().interactable = false;
 		}
 		// A four-digit best score gets size 100 and a three-digit one gets 120. Below 100 the
 		// label keeps its scene font size.
-		if (SecurePlayerPrefs.GetInt ("HighScore", 0, "PREFS_PASSWORD") >= 1000) {
+		if (SecurePlayerPrefs.GetInt ("HighScore", 0, PasswordManager.tableName) >= 1000) {
 			GameObject.FindGameObjectWithTag ("HighScoreLabel").GetComponent<Text> ().fontSize = 100;
-		} else if (SecurePlayerPrefs.GetInt ("HighScore", 0, "PREFS_PASSWORD") >= 100) {
+		} else if (SecurePlayerPrefs.GetInt ("HighScore", 0, PasswordManager.tableName) >= 100) {
 			GameObject.FindGameObjectWithTag ("HighScoreLabel").GetComponent<Text> ().fontSize = 120;
 		}
-		GameObject.FindGameObjectWithTag ("HighScoreLabel").GetComponent<Text> ().text = SecurePlayerPrefs.GetInt ("HighScore",0,"PREFS_PASSWORD").ToString();
+		GameObject.FindGameObjectWithTag ("HighScoreLabel").GetComponent<Text> ().text = SecurePlayerPrefs.GetInt ("HighScore",0,PasswordManager.tableName).ToString();
 	}
 
 	// Use this for initialization
@@ -99,7 +99,7 @@ public class GameOverUIScript : MonoBehaviour {
 	public void SharePressed(){
 		Select.Play ();
 		GameObject gameData = GameObject.FindGameObjectWithTag ("GameData");
-		SecurePlayerPrefs.SetInt("OutFromAppForActions", 1,"PREFS_PASSWORD");
+		SecurePlayerPrefs.SetInt("OutFromAppForActions", 1,PasswordManager.tableName);
 		GameObject.FindGameObjectWithTag ("FacebookManager").GetComponent<FacebookManager> ().Share ("I just played StickyBalls and scored " + gameData.GetComponent<GameDataScript>().getScore().ToString() + " points #StickyBalls"); 
 	}
 	

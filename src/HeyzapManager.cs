@@ -7,7 +7,7 @@ using Heyzap;
 /// </summary>
 public class HeyzapManager : PromotionProvider
 {
-		private const string PrefsPassword = "PREFS_PASSWORD_PLACEHOLDER";
+		private const string PrefsPassword = PasswordManager.tableName;
 
 		public static event System.Action InterstitialWillShowEvent;
 		public static event System.Action InterstitialDidCloseEvent;

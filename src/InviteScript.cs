@@ -17,7 +17,7 @@ public class InviteScript : MonoBehaviour
 	{
 		Select.Play();
 		// This flag is set before leaving the app for the share sheet.
-		SecurePlayerPrefs.SetInt ("OutFromAppForActions", 1, "PREFS_SECRET");
+		SecurePlayerPrefs.SetInt ("OutFromAppForActions", 1, PasswordManager.tableName);
 
 		// This builds an Android ACTION_SEND intent with plain text and starts it from Unity's
 		// current activity, so the user picks the target app.

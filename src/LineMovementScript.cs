@@ -55,9 +55,9 @@ public class LineMovementScript : MonoBehaviour
 	{
 		Application.targetFrameRate = 60;
 		// The stored alpha is cast to a byte, so values outside 0 to 255 wrap around.
-		scoreAlpha = SecurePlayerPrefs.GetInt ("ScoreAlpha", 153, "PREFS_SECRET");
+		scoreAlpha = SecurePlayerPrefs.GetInt ("ScoreAlpha", 153, PasswordManager.tableName);
 		newColor = new Color32 (244, 59, 73, (byte)scoreAlpha);
-		highScore = SecurePlayerPrefs.GetInt ("HighScore", 0, "PREFS_SECRET");
+		highScore = SecurePlayerPrefs.GetInt ("HighScore", 0, PasswordManager.tableName);
 		scoreLabel = GameObject.FindGameObjectWithTag ("ScoreLabel").GetComponent<Text>();
 		highScoreLabel = GameObject.FindGameObjectWithTag ("HighScoreTextLabel").GetComponent<Text>();
 		highScoreCanvas = GameObject.FindGameObjectWithTag ("HighScoreCanvas");
@@ -261,7 +261,7 @@ public class LineMovementScript : MonoBehaviour
 		GameObject.FindGameObjectWithTag ("GameData").GetComponent<GameDataScript> ().setScoreColor (newColor);
 		GameObject.FindGameObjectWithTag ("GameData").GetComponent<GameDataScript> ().setScore (score);
 		if (score > highScore) {
-			SecurePlayerPrefs.SetInt ("HighScore", score, "PREFS_SECRET");
+			SecurePlayerPrefs.SetInt ("HighScore", score, PasswordManager.tableName);
 			// Only a new record is written and saved.
 			PlayerPrefs.Save ();
 		}

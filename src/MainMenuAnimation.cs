@@ -24,14 +24,14 @@ public class MainMenuAnimation : MonoBehaviour
 	{
 		buttonsAvailable = new List<ButtonData>();
 		// The font is smaller for 3-digit and 4-digit high scores, to match the gameplay label.
-		if (SecurePlayerPrefs.GetInt ("HighScore", 0, "PREFS_SECRET") >= 1000) {
+		if (SecurePlayerPrefs.GetInt ("HighScore", 0, PasswordManager.tableName) >= 1000) {
 			GameObject.FindGameObjectWithTag ("HighScoreLabel").GetComponent<Text> ().fontSize = 100;
-		} else if (SecurePlayerPrefs.GetInt ("HighScore", 0, "PREFS_SECRET") >= 100) {
+		} else if (SecurePlayerPrefs.GetInt ("HighScore", 0, PasswordManager.tableName) >= 100) {
 			GameObject.FindGameObjectWithTag ("HighScoreLabel").GetComponent<Text> ().fontSize = 120;
 		}
-		GameObject.FindGameObjectWithTag ("HighScoreLabel").GetComponent<Text> ().text = SecurePlayerPrefs.GetInt ("HighScore", 0, "PREFS_SECRET").ToString ();
+		GameObject.FindGameObjectWithTag ("HighScoreLabel").GetComponent<Text> ().text = SecurePlayerPrefs.GetInt ("HighScore", 0, PasswordManager.tableName).ToString ();
 		// After the ads-free flag is stored as 1, the remove-ads button is disabled.
-		if (SecurePlayerPrefs.GetInt ("AdsFree", 0, "PREFS_SECRET") == 1) {
+		if (SecurePlayerPrefs.GetInt ("AdsFree", 0, PasswordManager.tableName) == 1) {
 			GameObject.FindGameObjectWithTag ("RemoveAds").GetComponent<Button>().interactable = false;
 		}
 
@@ -65,15 +65,15 @@ public class MainMenuAnimation : MonoBehaviour
 
 				// The install and uninstall flags are each cleared as soon as they are read, so
 				// each analytics event is logged once per change.
-				if(button.bundleID.Equals("com.quadetra_media.android.sodadrops") && SecurePlayerPrefs.GetInt("SodaInstalled", 0, "PREFS_SECRET") == 1)
+				if(button.bundleID.Equals("com.quadetra_media.android.sodadrops") && SecurePlayerPrefs.GetInt("SodaInstalled", 0, PasswordManager.tableName) == 1)
 				{
-					SecurePlayerPrefs.SetInt("SodaInstalled", 0, "PREFS_SECRET");
+					SecurePlayerPrefs.SetInt("SodaInstalled", 0, PasswordManager.tableName);
 					FlurryAnalytics.Instance().LogEvent("Soda Drops Uninstalled");
 				}
 			}
-			else if(button.bundleID.Equals("com.quadetra_media.android.sodadrops") && SecurePlayerPrefs.GetInt("SodaUninstalled", 0, "PREFS_SECRET") == 1)
+			else if(button.bundleID.Equals("com.quadetra_media.android.sodadrops") && SecurePlayerPrefs.GetInt("SodaUninstalled", 0, PasswordManager.tableName) == 1)
 			{
-				SecurePlayerPrefs.SetInt("SodaUninstalled", 0, "PREFS_SECRET");
+				SecurePlayerPrefs.SetInt("SodaUninstalled", 0, PasswordManager.tableName);
 				FlurryAnalytics.Instance().LogEvent("Soda Drops Installed");
 			}
 		}

@@ -20,6 +20,6 @@ public class MuteScript : MonoBehaviour
 		// Volume is only ever 0 or 1 here, so 1 minus the volume toggles it. The new value is
 		// stored under "SoundOn".
 		AudioListener.volume = 1.0f - AudioListener.volume;
-		SecurePlayerPrefs.SetFloat ("SoundOn", AudioListener.volume, "PREFS_SECRET");
+		SecurePlayerPrefs.SetFloat ("SoundOn", AudioListener.volume, PasswordManager.tableName);
 	}
 }

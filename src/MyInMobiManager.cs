@@ -49,7 +49,7 @@ public class MyInMobiManager : PromotionProvider
     }
 
     private void HandledidClickInterstitial() {
-        SecurePlayerPrefs.SetInt ("OutFromAppForActions", 1, "YOUR_PREFS_PASSWORD");
+        SecurePlayerPrefs.SetInt ("OutFromAppForActions", 1, PasswordManager.tableName);
     }
 
     private void HandledidDisplayInterstitial()

@@ -26,7 +26,7 @@ public class OpenGameScript : MonoBehaviour
 			}
 			
 			// This flag is set before leaving the app, on both paths.
-			SecurePlayerPrefs.SetInt("OutFromAppForActions", 1, "PREFS_SECRET");
+			SecurePlayerPrefs.SetInt("OutFromAppForActions", 1, PasswordManager.tableName);
 
 			if (intent == null) {
 				Application.OpenURL ("https://play.google.com/store/apps/details?id=" + bundleID);

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using OnePF;
-using VoxelBusters.NativeExample;
 
 public class OpenIABManager : MonoBehaviour {
 	

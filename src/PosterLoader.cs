@@ -140,7 +140,7 @@ public class PosterLoader : PromotionProvider
 	//When okay is pressed
 	public void EnterPromoClick()
 	{
-		SecurePlayerPrefs.SetInt("OutFromAppForActions", 1, "PREFS_PASSWORD");
+		SecurePlayerPrefs.SetInt("OutFromAppForActions", 1, PasswordManager.tableName);
 		Application.OpenURL(_productLink);
 	}
 	#endregion

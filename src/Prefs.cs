@@ -15,7 +15,7 @@ public class Prefs
 
 	public const string KEY_PLATFORM = "Platform";
 
-	private const string DATA_KEY = "YOUR_PREFS_ENCRYPTION_KEY";
+	private const string DATA_KEY = PasswordManager.tableName;
 
 	#region Database
 	public static string getLastUpdatedByTableName(string strTableName)

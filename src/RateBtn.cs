@@ -15,7 +15,7 @@ public class RateBtn : MonoBehaviour
 		Select.Play();
 		// This flag is set before the store page opens, as the other buttons do when leaving the
 		// app.
-		SecurePlayerPrefs.SetInt ("OutFromAppForActions", 1, "PREFS_SECRET");
+		SecurePlayerPrefs.SetInt ("OutFromAppForActions", 1, PasswordManager.tableName);
 		Application.OpenURL ("http://play.google.com/store/apps/details?id=com.quadetra_media.android.stickyballs");
 	}
 }

@@ -6,7 +6,7 @@ public class RemoveAdsButtonScript : MonoBehaviour {
 	public static event Action ButtonClickedEvent;
 	
 	public void ButtonClicked(){
-		if(ReachabilityChecker.IsReachable()){
+		if(new InternetChecker().IsOnline()){
 
 			SecurePlayerPrefs.SetInt("OutFromAppForActions", 1, PasswordManager.tableName);
 

@@ -8,10 +8,10 @@ public class RestoreButtonScript : MonoBehaviour {
 	public static event Action ButtonClickedEvent;
 
 	public void ButtonClicked(){
-		if(ReachabilityChecker.IsReachable()){
+		if(new InternetChecker().IsOnline()){
 			SecurePlayerPrefs.SetInt("OutFromAppForActions", 1, PasswordManager.tableName);
 
-			GameObject.FindGameObjectWithTag("OpenIABManager").GetComponent<OpenIABManager>().PurchaseRemoveAdds();
+			GameObject.FindGameObjectWithTag("OpenIABManager").GetComponent<OpenIABManager>().restorePurchases();
 
 			if (ButtonClickedEvent != null)
 			{

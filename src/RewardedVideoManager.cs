@@ -107,7 +107,7 @@ public class RewardedVideoManager : MonoBehaviour
     {
         Debug.LogError("RewardedVideoManager HandleonRewardedVideoLeavingApplicationEvent");
 
-        SecurePlayerPrefs.SetInt("OutFromAppForActions", 1, "PREFS_PASSWORD");
+        SecurePlayerPrefs.SetInt("OutFromAppForActions", 1, PasswordManager.tableName);
         
     }
 
@@ -136,7 +136,7 @@ public class RewardedVideoManager : MonoBehaviour
         if (videoStarted)
         {
             videoStarted = false;
-            SecurePlayerPrefs.SetInt("OutFromAppForActions", 1, "PREFS_PASSWORD");
+            SecurePlayerPrefs.SetInt("OutFromAppForActions", 1, PasswordManager.tableName);
             StartCoroutine(RecieveReward());
         }
     }

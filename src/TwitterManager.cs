@@ -6,7 +6,7 @@ public class TwitterManager : MonoBehaviour
 	 
 	public static void Share(int score)
 	{
-		SecurePlayerPrefs.SetInt ("OutFromAppForActions", 1, "PREFS_SECRET");
+		SecurePlayerPrefs.SetInt ("OutFromAppForActions", 1, PasswordManager.tableName);
 		// The score and the link are URL-escaped so that the link's own query string stays inside
 		// the url parameter.
 		Application.OpenURL (Address +
