@@ -21,7 +21,9 @@ public abstract class GameTest : IDisposable
 	public void Dispose()
 	{
 		Engine.Reset();
-		Directory.Delete(dataPath, true);
+		if (Directory.Exists(dataPath)) {
+			Directory.Delete(dataPath, true);
+		}
 	}
 
 	protected static void Boot()
