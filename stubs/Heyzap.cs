@@ -1,5 +1,6 @@
 // Stand-in for the Heyzap ads SDK: an ad network with no network. Fetch makes an ad available at
 // once, Show plays it and closes it on the next frame, and the banner loads on its first show.
+using System;
 using Stubs;
 
 namespace Heyzap
@@ -14,87 +15,84 @@ namespace Heyzap
 		}
 	}
 
-	public static class HZInterstitialAd
+	// One kind of ad: a fetched ad is available at once; Show uses it up, reports "show", and on the
+	// next frame reports the states that end it.
+	internal class AdUnit
 	{
-		public delegate void AdDisplayListener(string adState, string adTag);
+		private readonly string kind;
+		private readonly string[] closing;
+		private bool available;
+		internal Action<string> report = adState => { };
 
-		private static AdDisplayListener listener;
-		private static bool available;
-
-		public static void SetDisplayListener(AdDisplayListener displayListener)
+		internal AdUnit(string kind, params string[] closing)
 		{
-			listener = displayListener;
+			this.kind = kind;
+			this.closing = closing;
 		}
 
-		public static void Fetch()
+		internal void Fetch()
 		{
-			Engine.Print("Heyzap", "interstitial fetch");
+			Engine.Print("Heyzap", kind + " fetch");
 			available = true;
-			Report("available");
+			report("available");
 		}
 
-		public static bool IsAvailable()
+		internal bool IsAvailable()
 		{
 			return available;
 		}
 
-		public static void Show()
+		internal void Show()
 		{
-			Engine.Print("Heyzap", "interstitial show");
+			Engine.Print("Heyzap", kind + " show");
 			if (!available) {
-				Report("failed");
+				report("failed");
 				return;
 			}
 			available = false;
-			Report("show");
-			Engine.NextFrame(() => Report("hide"));
+			report("show");
+			Engine.NextFrame(() => {
+				foreach (string adState in closing) {
+					report(adState);
+				}
+			});
+		}
+	}
+
+	public static class HZInterstitialAd
+	{
+		public delegate void AdDisplayListener(string adState, string adTag);
+
+		private static readonly AdUnit ad = new AdUnit("interstitial", "hide");
+
+		public static void SetDisplayListener(AdDisplayListener listener)
+		{
+			ad.report = adState => listener(adState, "default");
 		}
 
-		private static void Report(string adState) { listener?.Invoke(adState, "default"); }
+		public static void Fetch() { ad.Fetch(); }
+
+		public static bool IsAvailable() { return ad.IsAvailable(); }
+
+		public static void Show() { ad.Show(); }
 	}
 
 	public static class HZIncentivizedAd
 	{
 		public delegate void AdDisplayListener(string adState, string adTag);
 
-		private static AdDisplayListener listener;
-		private static bool available;
+		private static readonly AdUnit ad = new AdUnit("rewarded", "audio_starting", "audio_finished", "incentivized_result_complete", "hide");
 
-		public static void SetDisplayListener(AdDisplayListener displayListener)
+		public static void SetDisplayListener(AdDisplayListener listener)
 		{
-			listener = displayListener;
+			ad.report = adState => listener(adState, "default");
 		}
 
-		public static void Fetch()
-		{
-			Engine.Print("Heyzap", "rewarded fetch");
-			available = true;
-			Report("available");
-		}
+		public static void Fetch() { ad.Fetch(); }
 
-		public static bool IsAvailable()
-		{
-			return available;
-		}
+		public static bool IsAvailable() { return ad.IsAvailable(); }
 
-		public static void Show()
-		{
-			Engine.Print("Heyzap", "rewarded show");
-			if (!available) {
-				Report("failed");
-				return;
-			}
-			available = false;
-			Report("show");
-			Engine.NextFrame(() => {
-				Report("audio_starting");
-				Report("audio_finished");
-				Report("incentivized_result_complete");
-				Report("hide");
-			});
-		}
-
-		private static void Report(string adState) { listener?.Invoke(adState, "default"); }
+		public static void Show() { ad.Show(); }
 	}
 
 	public class HZBannerShowOptions
