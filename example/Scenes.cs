@@ -83,14 +83,26 @@ public static class Scenes
 		restore.AddComponent<Button>();
 		restore.AddComponent<RestoreButtonScript>();
 		restore.AddComponent<RestoreIAPButton>();
-		Make("SoundOff", "SoundOffButton", menu).AddComponent<MuteScript>();
-		Make("SoundOn", "SoundOnButton", menu).AddComponent<MuteScript>();
+		MuteScript mute = menu.AddComponent<MuteScript>();
+		GameObject soundOff = Make("SoundOff", "SoundOffButton", menu);
+		GameObject soundOn = Make("SoundOn", "SoundOnButton", menu);
+		SoundButton(soundOff, mute, soundOn);
+		SoundButton(soundOn, mute, soundOff);
 		GameObject promo = Make("PromoGame", "Untagged", menu);
 		promo.AddComponent<Button>();
 		promo.AddComponent<Image>();
 		promo.AddComponent<OpenGameScript>().bundleID = "com.example.gameone";
 		animation.mgButton = promo;
 		animation.buttons = new MainMenuAnimation.ButtonData[] { PromoButton("com.example.gameone"), PromoButton("com.example.gametwo") };
+	}
+
+	// As the menu's inspector wires the two: mute or unmute, then the other button takes this one's place.
+	static void SoundButton(GameObject button, MuteScript mute, GameObject other)
+	{
+		Button click = button.AddComponent<Button>();
+		click.onClick.AddListener(mute.Mute);
+		click.onClick.AddListener(() => button.SetActive(false));
+		click.onClick.AddListener(() => other.SetActive(true));
 	}
 
 	static MainMenuAnimation.ButtonData PromoButton(string bundleID)

@@ -18,12 +18,15 @@ public abstract class GameTest : IDisposable
 		Engine.Reset();
 	}
 
+	// A script's exception is caught and printed by the engine; a run that printed one fails.
 	public void Dispose()
 	{
+		string exception = Engine.Lines.Find(line => line.StartsWith("[Exception]"));
 		Engine.Reset();
 		if (Directory.Exists(dataPath)) {
 			Directory.Delete(dataPath, true);
 		}
+		Assert.Null(exception);
 	}
 
 	protected static void Boot()

@@ -145,14 +145,17 @@ public class JobTests : GameTest
 	{
 		Boot();
 		Assert.Null(Engine.Find("SoundOn"));
-		Run("send SoundOff Mute");
+		Run("send SoundOff onClick");
 		Assert.Equal(0f, AudioListener.volume);
 		Assert.Equal("0", SecurePlayerPrefs.GetString("SoundOn", null, PasswordManager.tableName));
+		Assert.Null(Engine.Find("SoundOff"));
 		Application.LoadLevel("MainMenu");
 		Run("frames 2");
 		Assert.Null(Engine.Find("SoundOff"));
-		Run("send SoundOn Mute");
+		Run("send SoundOn onClick");
 		Assert.Equal(1f, AudioListener.volume);
+		Assert.Null(Engine.Find("SoundOn"));
+		Assert.NotNull(Engine.Find("SoundOff"));
 	}
 
 	[Fact]
