@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Data;
 using Heyzap;
 
@@ -339,6 +340,8 @@ public class AdsManager : MonoBehaviour {
 				{			
 						FlurryAnalytics.Instance().LogEvent("Call for Promotion " + PopToString(pop));
 						popInt = 0;
+						//Stays true when no provider has an ad ready
+						onAppPausedFinished = true;
 						ShowInterstitialWithPOP(pop);
 				} else {
                         //There will be no execution of more AD logic, so allow onAppPausedFinished to be true                       
@@ -458,7 +461,7 @@ public class AdsManager : MonoBehaviour {
 		private void ShowInterstitialWithPOP(POPs pop)
 		{
 				//Go through priority, starting from 1
-				for (int i = 1; i <= providers.Count; i++) {
+				for (int i = 1; i <= priority.Keys.DefaultIfEmpty().Max(); i++) {
 						Providers provider;
 						//If we can get an instance of Providers and the provider has interstitial, show that interstitial
 						if (priority.TryGetValue(i, out provider)) {

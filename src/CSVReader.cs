@@ -73,10 +73,10 @@ public class CSVReader : MonoBehaviour
                     {
                         lineValues.Add("null");
                     }
-                    //Lets see if it's already a string
+                    //Quotes inside the text are doubled, as SQL escapes them
                     else if (row[x].Contains("\""))
                     {
-                        lineValues.Add(row[x]);
+                        lineValues.Add(string.Format("\"{0}\"", row[x].Replace("\"", "\"\"")));
                     }
                     else
                     {

@@ -62,7 +62,7 @@ public class GameOverUIScript : MonoBehaviour {
 		}
 		
 		//destroy score text component
-		if(GameObject.FindGameObjectsWithTag("ScoreCanvas") != null){
+		if(GameObject.FindGameObjectWithTag("ScoreCanvas") != null){
 			Destroy(GameObject.FindGameObjectWithTag("ScoreCanvas"));
 		}
 		

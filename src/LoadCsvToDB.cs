@@ -24,6 +24,7 @@ public class LoadCsvToDB : MonoBehaviour
 		
 		//Keep the format as is, except the column names, constructors are bitches.
 		SQLFormater sqlFormat = new SQLFormater(tableName);
+		bool hasRows = true;
 		
 		//If there are no headers, you shall get them from the DB
 		if(withHeaders == false)
@@ -35,8 +36,8 @@ public class LoadCsvToDB : MonoBehaviour
 			//Save the first row
 			sqlFormat._columnHeaders = csvReader.Current;
 			
-			//Move to next line
-			csvReader.MoveNext();
+			//Move to next line, if there is one
+			hasRows = csvReader.MoveNext();
 		}
 		
 		//Generate new table, so we won't have collations.
@@ -50,8 +51,8 @@ public class LoadCsvToDB : MonoBehaviour
 
 		do
 		{
-			//Stop at the first empty line
-			if(csvReader.Current.Count <= 0)
+			//Stop at the first empty line, or at once when there are no rows
+			if(!hasRows || csvReader.Current.Count <= 0)
 			{
 				break;
 			}
@@ -62,6 +63,7 @@ public class LoadCsvToDB : MonoBehaviour
 			if(!DAL.Insert(tableData))
 			{
 				Debug.LogError(string.Format("Error while Inserting value to the new table"));
+				DAL.DropTable(tableData);
 				return -4;
 			}
 		}
@@ -75,6 +77,7 @@ public class LoadCsvToDB : MonoBehaviour
 			if(!DAL.AlterTableName(tableData, sqlFormat._tableName))
 			{
 				Debug.LogError(string.Format("The table {0} was deleted, but was unable to rename {1}", sqlFormat._tableName, tableData._tableName));
+				return -5;
 			}
 		}
 		else
@@ -89,9 +92,8 @@ public class LoadCsvToDB : MonoBehaviour
 	static IFormater GenerateNewTable(IFormater tableData)
 	{
 		DateTime now = DateTime.UtcNow;
-		// The suffix is only the millisecond part, 0 to 999, so two calls can clash, and then
-		// CreateTable fails because the table exists.
-		string tempTableName = string.Format("{0}_{1}", tableData._tableName, now.Millisecond);
+		// The suffix is the time in ticks, so a table left by an earlier import does not clash.
+		string tempTableName = string.Format("{0}_{1}", tableData._tableName, now.Ticks);
 		
 		SQLFormater tempTableFormat = new SQLFormater(tempTableName);
 		tempTableFormat._columnHeaders = tableData._columnHeaders;

@@ -290,7 +290,8 @@ public class PosterLoader : PromotionProvider
 			posterButtonHook = posterImageHook.AddComponent<Button>();
 		}
 
-		Button okButton = GameObject.FindGameObjectWithTag(_okTag).GetComponent<Button>();
+		GameObject okButtonHook = GameObject.FindGameObjectWithTag(_okTag);
+		Button okButton = okButtonHook == null ? null : okButtonHook.GetComponent<Button>();
 
 		if(okButton == null)
 		{
@@ -299,7 +300,8 @@ public class PosterLoader : PromotionProvider
 			return;
 		}
 
-		Button cancleButton = GameObject.FindGameObjectWithTag(_cancleTag).GetComponent<Button>();
+		GameObject cancleButtonHook = GameObject.FindGameObjectWithTag(_cancleTag);
+		Button cancleButton = cancleButtonHook == null ? null : cancleButtonHook.GetComponent<Button>();
 
 		if(cancleButton == null)
 		{

@@ -126,6 +126,8 @@ public class RewardedVideoManager : MonoBehaviour
     private void HandleonRewardedVideoFailedEvent()
     {
         Debug.LogError("RewardedVideoManager HandleonRewardedVideoFailedEvent");
+        isAdShowing = false;
+        videoStarted = false;
 
     }
 

@@ -267,6 +267,10 @@ public class JobTests : GameTest
 		Run("send PosterCancle onClick", "frames 1");
 		Assert.Null(Engine.Find("PosterCanvas(Clone)"));
 		Assert.Equal(1f, Time.timeScale);
+		Find<PosterLoader>("PosterLoader")._okTag = "NoSuchTag";
+		Find<PosterLoader>("PosterLoader").showInterstitial();
+		Assert.True(Printed("Button OK not found"));
+		Assert.Equal(1f, Time.timeScale);
 		Restart();
 		Find<PosterLoader>("PosterLoader").showInterstitial();
 		Assert.Equal("GameThree_v", Find<Image>("Poster").sprite.name);
@@ -359,6 +363,12 @@ public class JobTests : GameTest
 		Assert.Equal(-2, LoadCsvToDB.ParseAndInsert("", "InterstitialPriority"));
 		Assert.Equal(-3, LoadCsvToDB.ParseAndInsert("A,B\n1,2", "NoSuchTable"));
 		Assert.Equal(-2, LoadCsvToDB.ParseAndInsert("1,2", "NoSuchTable", false));
+		Assert.Equal(0, LoadCsvToDB.ParseAndInsert("Provider,Priority\n\"In \"\"Mobi\"\"\",3", "InterstitialPriority"));
+		Assert.Equal("In \"Mobi\"", DAL.Select(table)[0]["Provider"]);
+		Assert.Equal(0, LoadCsvToDB.ParseAndInsert("Provider,Priority", "InterstitialPriority"));
+		Assert.Empty(DAL.Select(table).Rows);
+		DAL.FreeSQLNonQuery("CREATE VIEW Heyzaps AS SELECT * FROM InterstitialPriority WHERE Provider = 'Heyzap'");
+		Assert.Equal(-5, LoadCsvToDB.ParseAndInsert("Provider,Priority\nHeyzap,1", "InterstitialPriority"));
 	}
 
 	[Fact]
