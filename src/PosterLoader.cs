@@ -223,25 +223,25 @@ public class PosterLoader : PromotionProvider
 	//We always start all the process when this function is called.
 	public override void showInterstitial()
 	{
-		GameObject magicThing;
+		GameObject posterCanvasPrefab;
 
 		if (_isGamePortrait)
 		{
-			magicThing = _portraitPosterCanvas;
+			posterCanvasPrefab = _portraitPosterCanvas;
 
 		}
 		else
 		{
-			magicThing = _landscapePosterCanvas;
+			posterCanvasPrefab = _landscapePosterCanvas;
 		}
 
-		if (magicThing == null)
+		if (posterCanvasPrefab == null)
 		{
 			Debug.LogError("Something was not set right. Check your poster canvas pointer.");
 			return;
 		}
 		
-		_posterCanvasInstance = Instantiate(magicThing, Vector3.zero, Quaternion.identity) as GameObject;
+		_posterCanvasInstance = Instantiate(posterCanvasPrefab, Vector3.zero, Quaternion.identity) as GameObject;
 
 		if (_posterCanvasInstance == null)
 		{
