@@ -18,14 +18,11 @@ public class CSVReader : MonoBehaviour
 
         string[] lines;
 
-        string one = "\n";
-        char two = one[0];
-
         // CRLF text is split on LF and then trimmed of CR, so bare CR is used as the separator
         // only when no LF pairs appear.
         if (csvText.Contains("\r\n"))
         {
-            lines = csvText.Split(two);
+            lines = csvText.Split('\n');
             for (int i = 0; i < lines.Length; ++i)
             {
                 lines[i] = lines[i].TrimEnd('\r');
@@ -35,11 +32,11 @@ public class CSVReader : MonoBehaviour
         {
             if (csvText.Contains("\r"))
             {
-                lines = csvText.Split("\r"[0]);
+                lines = csvText.Split('\r');
             }
             else
             {
-                lines = csvText.Split(two);
+                lines = csvText.Split('\n');
             }
         }
 

@@ -73,8 +73,7 @@ public class DAL : MonoBehaviour
 			return null;
 		}
 
-		List<string> res = headers.Columns;
-		return res;
+		return headers.Columns;
 	}
 
 	//Insert a the same column set with different values

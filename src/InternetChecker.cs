@@ -13,7 +13,7 @@ public class InternetChecker
         {
             // Any resolve failure, including no network or a DNS error, lands in the catch and
             // reports offline.
-            IPHostEntry ip_host_entry = Dns.GetHostEntry("www.google.com"); //host name or url
+            Dns.GetHostEntry("www.google.com"); //host name or url
 
             //If this line is reached, then you're connected  
             //Return some value to act on

@@ -75,10 +75,10 @@ public class LineMovementScript : MonoBehaviour
 		DontDestroyOnLoad (GameObject.FindGameObjectWithTag ("ScoreCanvas"));
 
 		//calculation for the edge line
-		float ratio = (float)(16) / (float)(9);
+		float ratio = 16f / 9f;
 		// The 16/9 ratio times width/height is 1 on a 9:16 portrait screen. It stretches the line
 		// prefabs on wider screens, for example to 1.33 on a 3:4 screen.
-		float multiplier = ratio * ((float)(Screen.width) / (float)(Screen.height));
+		float multiplier = ratio * ((float)Screen.width / Screen.height);
 		Debug.Log (multiplier);
 		line100.transform.localScale = new Vector3(multiplier, line100.transform.localScale.y, line100.transform.localScale.z);
 		line200.transform.localScale = new Vector3(multiplier, line200.transform.localScale.y, line200.transform.localScale.z);
@@ -459,13 +459,13 @@ public class LineMovementScript : MonoBehaviour
 	{
 		switch (size) {
 		case 1:
-			Instantiate (line100, position, Quaternion.Euler (new Vector3 (0, 0, 0)));
+			Instantiate (line100, position, Quaternion.identity);
 			break;
 		case 2:
-			Instantiate (line200, position, Quaternion.Euler (new Vector3 (0, 0, 0)));
+			Instantiate (line200, position, Quaternion.identity);
 			break;
 		case 3:
-			Instantiate (line300, position, Quaternion.Euler (new Vector3 (0, 0, 0)));
+			Instantiate (line300, position, Quaternion.identity);
 			break;
 		default:
 			break;

@@ -51,11 +51,6 @@ namespace UnityEngine
 	public struct Quaternion
 	{
 		public static Quaternion identity { get { return new Quaternion(); } }
-
-		public static Quaternion Euler(Vector3 euler)
-		{
-			return new Quaternion();
-		}
 	}
 
 	public struct Bounds
