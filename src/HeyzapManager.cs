@@ -65,7 +65,7 @@ public class HeyzapManager : PromotionProvider
 				Debug.LogError("HeyzapManager initialized");
 		}
 
-		#region IPromotionProvider implementation
+		#region PromotionProvider implementation
 		public override void showInterstitial ()
 		{
 				Debug.LogError("HeyzapManager showInterstitial");
